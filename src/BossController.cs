@@ -1,0 +1,8 @@
+using UnityEngine;
+/// <summary>
+/// Starts and stops on the player's game-start and death events. While running it matches the
+/// player's forward speed, or its own runSpeed scaled by pauseInt, and each frame lerps toward a
+/// spot 80 units behind the player unless the player has stopped. Touching a BossStop trigger halts
+/// it, and half a second later the camera is frozen and the text box shown.
+/// </summary>
+public class BossController:MonoBehaviour{public float runSpeed;public bool run;public GameObject player;Rigidbody2D rigid;Rigidbody2D playerRigid;PlayerController playerController;CameraMovement cameraMovement;public GameObject textBox;void Awake(){rigid=GetComponent<Rigidbody2D>();playerRigid=player.GetComponent<Rigidbody2D>();playerController=player.GetComponent<PlayerController>();cameraMovement=FindObjectOfType<CameraMovement>();playerController.gameStartEvent+=StartRun;playerController.deathEvent+=StopRun;}void Update(){if(run){if(playerRigid.velocity.x>0){rigid.velocity=new Vector2(playerRigid.velocity.x,0);}else{rigid.velocity=new Vector2(runSpeed*playerController.pauseInt,0);}if(transform.position.x<player.transform.position.x-80||transform.position.x>player.transform.position.x-80f){if(!playerController.playerStop){transform.position=Vector2.Lerp(transform.position,new Vector2(player.transform.position.x-80f,transform.position.y),Time.deltaTime);}}}else{rigid.velocity=Vector2.Lerp(rigid.velocity,new Vector2(0,0),Time.deltaTime*3f);}}void StartRun(){run=true;}void StopRun(){run=false;}void OnTriggerEnter2D(Collider2D coll){if(coll.gameObject.CompareTag("BossStop")){run=false;Invoke("TextBoxSetActive",0.5f);}}void TextBoxSetActive(){cameraMovement.dropCamera=true;textBox.SetActive(true);}}
