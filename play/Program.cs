@@ -84,7 +84,7 @@ public static class Program
         {
             Vector3 p = go.transform.position;
             Text text = go.GetComponent<Text>();
-            Sprite sprite = go.GetComponent<SpriteRenderer>()?.sprite;
+            Sprite sprite = go.GetComponent<SpriteRenderer>()?.sprite ?? go.GetComponent<Image>()?.sprite;
             Console.WriteLine($"{go.name} ({p.x:0.#}, {p.y:0.#})" + (text != null ? " \"" + text.text + "\"" : "") + (sprite != null ? " [" + sprite.name + "]" : ""));
         }
     }

@@ -32,6 +32,14 @@ public class SettingsUI : MonoBehaviour
         versionTxt.text = "V " + Application.version;
     }
 
+    void Start()
+    {
+        soundsActive = SavingScript.instance.soundON == 1;
+        musicActive = SavingScript.instance.musicON == 1;
+        soundToggleImage.sprite = soundsActive ? toggleSpriteON : toggleSpriteOFF;
+        musicToggleImage.sprite = musicActive ? toggleSpriteON : toggleSpriteOFF;
+    }
+
     public void ToggleSound()
     {
         soundsActive = !soundsActive;
