@@ -226,7 +226,7 @@ namespace UnityEngine
         static bool Slab(float origin, float dir, float min, float max, ref float enter, ref float exit)
         {
             if (Math.Abs(dir) < 1e-6f)
-                return origin >= min && origin <= max;
+                return origin > min && origin < max;
             float t1 = (min - origin) / dir, t2 = (max - origin) / dir;
             enter = Math.Max(enter, Math.Min(t1, t2));
             exit = Math.Min(exit, Math.Max(t1, t2));
