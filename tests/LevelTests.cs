@@ -354,6 +354,22 @@ public class LevelTests : GameTest
         Assert.True(walled.transform.position.x > -60);
     }
 
+    [Fact]
+    public void Enemy2sLegFollowsThePlayersSideAndKicksWhileTouched()
+    {
+        Load(Scenes.Level1);
+        GameObject leg = Scenes.Make("Leg", 15, 8);
+        Scenes.Box(leg, 20, 8, true);
+        BoxCollider2D box = leg.GetComponent<BoxCollider2D>();
+        Scenes.With<Enemy2LegController>(leg);
+        Host.Step();
+        Assert.Equal((-13f, true), (box.offset.x, Anim("Leg").GetBool("Legstate")));
+        Pc.faceRight = false;
+        At(-40, 8);
+        Host.Wait(0.1f);
+        Assert.Equal((13f, false), (box.offset.x, Anim("Leg").GetBool("Legstate")));
+    }
+
     [Theory]
     [InlineData(0, "EnemyDied", false)]
     [InlineData(0.5f, "Obstacle", true)]
