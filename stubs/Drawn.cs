@@ -19,8 +19,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
     }
 
     public class Sprite : Object

@@ -368,8 +368,6 @@ namespace UnityEngine
 
         public Vector3 up => new Vector3(-(float)Math.Sin(angle), (float)Math.Cos(angle), 0);
 
-        public float rotationZ => (float)(angle * 180 / Math.PI);
-
         public void Rotate(Vector3 eulers) => angle += (float)(eulers.z * Math.PI / 180);
 
         public Vector3 TransformDirection(Vector3 direction)
