@@ -189,6 +189,11 @@ namespace UnityEngine
         internal static void LoadNow(int index)
         {
             pendingScene = null;
+            if (!scenes.ContainsKey(index))
+            {
+                Debug.LogError("Scene with build index " + index + " couldn't be loaded: it is not in the build");
+                return;
+            }
             foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keep).ToList())
                 DestroyNow(go);
             activeScene = index;
