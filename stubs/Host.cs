@@ -51,13 +51,7 @@ namespace UnityEngine
         public static void ApplicationPause(bool paused)
         {
             foreach (GameObject go in World.Active())
-            {
-                foreach (Behaviour b in go.GetComponents<Behaviour>())
-                {
-                    if (b.Live)
-                        b.Send("OnApplicationPause", paused);
-                }
-            }
+                World.SendTo(go, "OnApplicationPause", paused);
         }
 
         public static IEnumerable<GameObject> ActiveObjects() => World.Active();

@@ -121,10 +121,7 @@ namespace UnityEngine
             {
                 bool now = go.activeInHierarchy;
                 if (now && !before.Contains(go))
-                {
-                    foreach (Component c in go.components.ToList())
-                        World.Wake(c);
-                }
+                    World.Wake(go);
                 else if (!now && before.Contains(go))
                 {
                     foreach (Behaviour b in go.components.OfType<Behaviour>().ToList())
@@ -328,7 +325,7 @@ namespace UnityEngine
 
         internal Transform(GameObject owner) => Attach(owner);
 
-        Vector3 LossyScale => parentTransform == null ? localScale : Scale(parentTransform.LossyScale, localScale);
+        internal Vector3 LossyScale => parentTransform == null ? localScale : Scale(parentTransform.LossyScale, localScale);
 
         static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 

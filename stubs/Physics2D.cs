@@ -33,9 +33,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 scale = transform.localScale;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                    scale = new Vector3(scale.x * t.localScale.x, scale.y * t.localScale.y, scale.z);
+                Vector3 scale = transform.LossyScale;
                 Vector2 center = (Vector2)transform.position + new Vector2(offset.x * scale.x, offset.y * scale.y);
                 return new Bounds(center, new Vector3(Math.Abs(Size.x * scale.x), Math.Abs(Size.y * scale.y), 0));
             }
@@ -188,14 +186,8 @@ namespace UnityEngine
 
         static void Send(Collider2D to, string message, object argument)
         {
-            if (!to.destroyed && to.gameObject.activeInHierarchy)
-            {
-                foreach (Behaviour b in to.gameObject.components.OfType<Behaviour>().ToList())
-                {
-                    if (b.Live)
-                        b.Send(message, argument);
-                }
-            }
+            if (!to.destroyed)
+                World.SendTo(to.gameObject, message, argument);
         }
 
         /// <summary>

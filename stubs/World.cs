@@ -63,6 +63,12 @@ namespace UnityEngine
             return found;
         }
 
+        internal static void Wake(GameObject go)
+        {
+            foreach (Component c in go.components.ToList())
+                Wake(c);
+        }
+
         internal static void Wake(Component c)
         {
             if (c.destroyed || !c.gameObject.activeInHierarchy)
@@ -151,10 +157,7 @@ namespace UnityEngine
             if (!building && copy.activeInHierarchy)
             {
                 foreach (GameObject go in copy.transform.Hierarchy())
-                {
-                    foreach (Component c in go.components.ToList())
-                        Wake(c);
-                }
+                    Wake(go);
             }
             return copy;
         }
@@ -189,7 +192,7 @@ namespace UnityEngine
         internal static void LoadNow(int index)
         {
             pendingScene = null;
-            if (!scenes.ContainsKey(index))
+            if (!scenes.TryGetValue(index, out Action build))
             {
                 Debug.LogError("Scene with build index " + index + " couldn't be loaded: it is not in the build");
                 return;
@@ -201,17 +204,14 @@ namespace UnityEngine
             building = true;
             try
             {
-                scenes[index]();
+                build();
             }
             finally
             {
                 building = false;
             }
             foreach (GameObject go in objects.Skip(first).ToList())
-            {
-                foreach (Component c in go.components.ToList())
-                    Wake(c);
-            }
+                Wake(go);
             ProcessDestroys();
         }
 
@@ -232,6 +232,20 @@ namespace UnityEngine
                     b.started = true;
                     b.Send("Start");
                 }
+            }
+        }
+
+        /// <summary>
+        /// Sends the message to each live behaviour of the object, when it is active.
+        /// </summary>
+        internal static void SendTo(GameObject target, string message, params object[] args)
+        {
+            if (target == null || !target.activeInHierarchy)
+                return;
+            foreach (Behaviour b in target.components.OfType<Behaviour>().ToList())
+            {
+                if (b.Live)
+                    b.Send(message, args);
             }
         }
 
@@ -356,24 +370,13 @@ namespace UnityEngine
                 {
                     Collider2D hit = Physics2D.Topmost(camera.ScreenToWorldPoint(pointer));
                     pressedObject = hit?.gameObject;
-                    SendTo(pressedObject, "OnMouseDown");
+                    World.SendTo(pressedObject, "OnMouseDown");
                 }
             }
             if (up)
             {
-                SendTo(pressedObject, "OnMouseUp");
+                World.SendTo(pressedObject, "OnMouseUp");
                 pressedObject = null;
-            }
-        }
-
-        static void SendTo(GameObject target, string message)
-        {
-            if (target == null || !target.activeInHierarchy)
-                return;
-            foreach (Behaviour b in target.components.OfType<Behaviour>().ToList())
-            {
-                if (b.Live)
-                    b.Send(message);
             }
         }
 
