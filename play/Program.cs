@@ -33,10 +33,7 @@ public static class Program
         switch (words[0])
         {
             case "tap":
-                Host.Press(x, y);
-                Host.Step();
-                Host.Release();
-                Host.Step();
+                Host.Tap(x, y);
                 break;
             case "press":
                 Host.Press(x, y);
@@ -54,7 +51,9 @@ public static class Program
                 Host.Wait(Number(words, 1, 0));
                 break;
             case "click":
-                Click(string.Join(" ", words.Skip(1)));
+                string name = string.Join(" ", words.Skip(1));
+                if (!Host.Click(name))
+                    Console.WriteLine("no button " + name);
                 break;
             case "show":
                 Show();
@@ -63,18 +62,6 @@ public static class Program
                 Console.WriteLine("commands: tap X Y, press X Y, move X Y, release, wait SECONDS, click NAME, show, quit");
                 break;
         }
-    }
-
-    static void Click(string name)
-    {
-        Button button = Host.ActiveObjects().Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
-        if (button == null)
-        {
-            Console.WriteLine("no button " + name);
-            return;
-        }
-        button.Click();
-        Host.Step();
     }
 
     static void Show()

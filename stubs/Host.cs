@@ -1,9 +1,11 @@
 // The host's part of the engine stand-in, used by play/ and tests/ only: scene registration,
-// frames, the pointer, the screen size and clearing the world.
+// frames, the pointer, button clicks, the screen size and clearing the world.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -37,6 +39,30 @@ namespace UnityEngine
         {
             Input.releaseQueued = true;
             Input.held = false;
+        }
+
+        /// <summary>
+        /// A press, then a release at the same point, a frame each.
+        /// </summary>
+        public static void Tap(float x, float y)
+        {
+            Press(x, y);
+            Step();
+            Release();
+            Step();
+        }
+
+        /// <summary>
+        /// Clicks the first active button of that name and runs a frame; false when there is none.
+        /// </summary>
+        public static bool Click(string name)
+        {
+            Button button = World.Active().Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+            if (button == null)
+                return false;
+            button.Click();
+            Step();
+            return true;
         }
 
         public static void SetScreen(int width, int height)

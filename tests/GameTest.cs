@@ -37,26 +37,12 @@ public abstract class GameTest : IDisposable
         Host.Step();
     }
 
-    protected static void Tap(float x = 960, float y = 540)
-    {
-        Host.Press(x, y);
-        Host.Step();
-        Host.Release();
-        Host.Step();
-    }
+    protected static void Tap(float x = 960, float y = 540) => Host.Tap(x, y);
 
     protected static void Click(string name)
     {
-        foreach (GameObject go in Host.ActiveObjects())
-        {
-            if (go.name == name && go.GetComponent<Button>() != null)
-            {
-                go.GetComponent<Button>().Click();
-                Host.Step();
-                return;
-            }
-        }
-        throw new InvalidOperationException("no active button " + name);
+        if (!Host.Click(name))
+            throw new InvalidOperationException("no active button " + name);
     }
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
