@@ -18,6 +18,7 @@ public class PlayerController : MonoBehaviour
     float runSpeed;
     int jumpNum;
     bool stopForSec;
+    bool wallTurned;
 
     public bool faceRight = true;
     public bool doubleJump;
@@ -131,7 +132,8 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Touch flags are refreshed at the physics rate, but Update reads them every frame. On frames
-    /// between physics steps Update sees the previous step's values.
+    /// between physics steps Update sees the previous step's values, so a wall turn is taken once
+    /// per step.
     /// </summary>
     private void FixedUpdate()
     {
@@ -139,18 +141,21 @@ public class PlayerController : MonoBehaviour
         groundState.isBackWall();
         groundState.isFrontWall();
         groundState.isCeiling();
+        wallTurned = false;
     }
 
     // Update is called once per frame
     void Update()
     {
         // A front wall turns the player around. faceInt itself is only updated further down this
-        // method, so the raycasts keep the old direction until the next physics step. This flip
-        // also clears the wall-jump block, so the back rays count again.
-        if (groundState.frontWallTouch)
+        // method, so the raycasts keep the old direction until the next physics step; wallTurned
+        // keeps the frames before that step from turning back on the same flag. This flip also
+        // clears the wall-jump block, so the back rays count again.
+        if (groundState.frontWallTouch && !wallTurned)
         {
             faceRight = !faceRight;
             blockBackRaycast = false;
+            wallTurned = true;
         }
         // Wall slide: in the air with a wall behind, horizontal run is zeroed and the fall is held
         // at slideSpeed. blockBackRaycast, set by WallJump, skips this right after a wall jump so
