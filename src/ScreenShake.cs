@@ -5,6 +5,7 @@ using UnityEngine;
 public class ScreenShake : MonoBehaviour
 {
     Vector3 _originalPos;
+    bool _shaking;
     public static ScreenShake _instance;
 
     void Awake()
@@ -14,12 +15,13 @@ public class ScreenShake : MonoBehaviour
 
     /// <summary>
     /// Uses the last ScreenShake to run Awake; none in the scene gives a null reference. Restarting
-    /// stops a running shake, but the rest position is read now, so a shake started mid-shake uses
-    /// an offset position.
+    /// stops a running shake and keeps its rest position, so the new shake returns there.
     /// </summary>
     public static void Shake(float duration, float amount)
     {
-        _instance._originalPos = _instance.transform.position;
+        if (!_instance._shaking)
+            _instance._originalPos = _instance.transform.position;
+        _instance._shaking = true;
         _instance.StopAllCoroutines();
         _instance.StartCoroutine(_instance.cShake(duration, amount));
     }
@@ -41,5 +43,6 @@ public class ScreenShake : MonoBehaviour
 
         // Restores the captured position when time runs out.
         transform.position = _originalPos;
+        _shaking = false;
     }
 }

@@ -261,6 +261,7 @@ public class BossTests : GameTest
         ScreenShake.Shake(0.5f, 8);
         Host.Step();
         Assert.NotEqual(at, cam.position);
+        ScreenShake.Shake(0.5f, 8);
         Host.Wait(0.6f);
         Assert.Equal(at, cam.position);
         Cam.dropCamera = false;
