@@ -17,7 +17,7 @@ public class PortalController : MonoBehaviour
         ui = FindObjectOfType<UI>();
     }
 
-    void Start()
+    void OnEnable()
     {
         playerController.portalCollisionEvent += LvLCompleted;
     }
@@ -68,7 +68,8 @@ public class PortalController : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribes so a disabled portal no longer reacts to the player's portal event.
+    /// Unsubscribes so a disabled portal no longer reacts to the player's portal event; OnEnable
+    /// subscribes again.
     /// </summary>
     private void OnDisable()
     {

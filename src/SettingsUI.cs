@@ -83,6 +83,7 @@ public class SettingsUI : MonoBehaviour
     public void OpenResetPanel()
     {
         SoundManager.instance.PlaySingle(SoundManager.instance.ui_button_active, SoundManager.instance.otherSource);
+        CancelInvoke("UnactiveResetPanel");
         resetPanel.SetActive(true);
         transparentZoomingCircle.SetActive(true);
         // Opening the panel closes the zooming circle, and closing the panel opens it again.

@@ -77,7 +77,8 @@ public class StageCounter : MonoBehaviour
     void OnVisible()
     {
         // The object is activated before the trigger, since an inactive object's animator does not
-        // run.
+        // run. A pending hide from a selection that just left this world is dropped.
+        CancelInvoke("HideGO");
         gameObject.SetActive(true);
         anim.SetTrigger("Show");
     }

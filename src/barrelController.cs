@@ -123,11 +123,12 @@ public class barrelController : MonoBehaviour
 		if(TYPE == "PLAYER")
 		{
 			// Both colliders become triggers and gravity is zeroed, so the barrel hangs in place
-			// while Die plays for 0.5 s before it is destroyed.
+			// while Die plays for 0.5 s before it is destroyed; a resume no longer restores gravity.
 			circleColl.isTrigger = true;
 			boxColl.isTrigger = true;
 
 			rigid.gravityScale = 0;
+			ui.pauseOFFEvent -= ChangeGravityHigh;
 
 			anim.SetTrigger("Die");
 
